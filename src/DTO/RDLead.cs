@@ -1,0 +1,36 @@
+using System;
+using System.Collections.Generic;
+
+namespace Services.DTO
+{
+    /// <summary>
+    /// A batch of leads as posted by the marketing platform.
+    /// </summary>
+    public class RDLead
+    {
+        public List<Lead> leads { get; set; }
+    }
+
+    /// <summary>
+    /// The latest conversion of a lead; its content carries the campaign identifier used for
+    /// routing.
+    /// </summary>
+    public class LastConversion
+    {
+        public Content2 content { get; set; }
+        public DateTime created_at { get; set; }
+        public string cumulative_sum { get; set; }
+        public string source { get; set; }
+    }
+
+    public class Content2
+    {
+        public string identificador { get; set; }
+        public string email_lead { get; set; }
+    }
+
+    public class CustomFields
+    {
+        public string Key { get; set; }
+    }
+}
