@@ -12,6 +12,19 @@ namespace Services.DTO
     }
 
     /// <summary>
+    /// One lead of the batch.
+    /// </summary>
+    public class Lead
+    {
+        public string name { get; set; }
+        public string email { get; set; }
+        public string company { get; set; }
+        public string personal_phone { get; set; }
+        public string mobile_phone { get; set; }
+        public LastConversion last_conversion { get; set; }
+    }
+
+    /// <summary>
     /// The latest conversion of a lead; its content carries the campaign identifier used for
     /// routing.
     /// </summary>

@@ -16,7 +16,7 @@ namespace Services.Servico
         /// campaigns share one key.
         /// </summary>
         IDictionary<string, string> ChavesRd = new Dictionary<string, string>();
-        RestClient _api = new RestClient("http://leads.example:8089");
+        RestClient _api = new RestClient(Environment.GetEnvironmentVariable("MITIS_API_URL") ?? "http://leads.example:8089");
 
         public MitisLeadServico()
         {
