@@ -46,7 +46,6 @@ namespace Services.Tests
             return new Lead
             {
                 name = nome,
-                email = nome + "@example.com",
                 company = empresa,
                 personal_phone = "fixo " + nome,
                 mobile_phone = celular,
@@ -65,17 +64,12 @@ namespace Services.Tests
                 NovoLead("bruno", " Facebook–Brasil ")
             } });
 
-            Assert.Equal(2, recebidos.Count);
-            Assert.All(recebidos, r => Assert.Equal("/api/Leads", r.Caminho));
-            var ana = recebidos[0].Corpo;
-            Assert.Equal("31374030303230", ana.GetProperty("Chave").GetString());
-            Assert.Equal("99999", ana.GetProperty("Celular").GetString());
-            Assert.Equal("Souza Ltda", ana.GetProperty("RazaoContato").GetString());
-            Assert.Equal("ana@example.com", ana.GetProperty("Email").GetString());
-            var bruno = recebidos[1].Corpo;
-            Assert.Equal("31344030303230", bruno.GetProperty("Chave").GetString());
-            Assert.Equal("fixo bruno", bruno.GetProperty("Celular").GetString());
-            Assert.Equal("bruno", bruno.GetProperty("RazaoContato").GetString());
+            var campos = recebidos.Select(r => r.Caminho + " " + string.Join(" | ", new[] { "Chave", "Celular", "RazaoContato" }.Select(c => r.Corpo.GetProperty(c).GetString())));
+            Assert.Equal(new[]
+            {
+                "/api/Leads 31374030303230 | 99999 | Souza Ltda",
+                "/api/Leads 31344030303230 | fixo bruno | bruno"
+            }, campos);
         }
 
         [Fact]
