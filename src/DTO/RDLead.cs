@@ -30,13 +30,13 @@ namespace Services.DTO
     /// </summary>
     public class LastConversion
     {
-        public Content2 content { get; set; }
+        public Content content { get; set; }
         public DateTime created_at { get; set; }
         public string cumulative_sum { get; set; }
         public string source { get; set; }
     }
 
-    public class Content2
+    public class Content
     {
         public string identificador { get; set; }
         public string email_lead { get; set; }

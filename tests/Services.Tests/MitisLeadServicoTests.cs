@@ -49,7 +49,7 @@ namespace Services.Tests
                 company = empresa,
                 personal_phone = "fixo " + nome,
                 mobile_phone = celular,
-                last_conversion = new LastConversion { content = new Content2 { identificador = identificador } }
+                last_conversion = new LastConversion { content = new Content { identificador = identificador } }
             };
         }
 
