@@ -52,11 +52,11 @@ namespace Services.Servico
                 {
                     // An identifier missing from ChavesRd throws KeyNotFoundException and stops
                     // the batch, so leads already posted stay posted and the rest are skipped.
-                    var id = ChavesRd[item.last_conversion.content.identificador.Replace(" ", string.Empty).ToLower()];
+                    var chave = ChavesRd[item.last_conversion.content.identificador.Replace(" ", string.Empty).ToLower()];
                     
                     MitisLead mitis = new MitisLead()
                     {
-                        Chave = id,
+                        Chave = chave,
                         Celular = item.mobile_phone != null ? item.mobile_phone : item.personal_phone,
                         Contato = item.name,
                         Email = item.email,
